@@ -2,27 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-// Each test starts the example afresh, as a first start: no saved PlayerPrefs.
-public abstract class GameTest
-{
-    protected readonly Game game;
-
-    protected GameTest()
-    {
-        PlayerPrefs.DeleteAll();
-        game = new Game();
-    }
-
-    protected void Do(params string[] lines)
-    {
-        foreach (string line in lines) Assert.Equal("", game.Do(line));
-    }
-
-    protected static string Text(string name) => Game.Text(name);
-}
-
 public class SettingsTests : GameTest
 {
     [Fact]
@@ -45,5 +24,24 @@ public class SettingsTests : GameTest
         Assert.Equal("Z", Text("Up"));
         Assert.Equal("Z", PlayerPrefs.GetString("Up"));
         Assert.Equal("Yes", PlayerPrefs.GetString("AlarmLight"));
+    }
+}
+
+public class SettingsRuleTests : GameTest
+{
+    [Fact]
+    public void ToggleAndResolutionAreSavedAppliedAndShownOnTheNextStart()
+    {
+        Do("click Settings", "toggle Fullscreen", "pick Resolution \"800 * 600\"", "click Up", "press W", "release W");
+        Assert.Equal("No", PlayerPrefs.GetString("Fullscreen"));
+        Assert.Equal("800 * 600", PlayerPrefs.GetString("Resolution"));
+        Assert.Equal((800, 600, false), (Screen.width, Screen.height, Screen.fullScreen));
+
+        game = new Game();
+        Assert.Equal((800, 600, false), (Screen.width, Screen.height, Screen.fullScreen));
+        Do("click Settings");
+        Assert.Equal("W", Text("Up"));
+        Assert.False(GameObject.Find("Fullscreen").GetComponent<UnityEngine.UI.Toggle>().isOn);
+        Assert.Equal(2, GameObject.Find("Resolution").GetComponent<UnityEngine.UI.Dropdown>().value);
     }
 }

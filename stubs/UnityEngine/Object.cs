@@ -30,7 +30,8 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true, destroyed, kept;
+        internal bool destroyed, kept;
+        public bool activeSelf { get; private set; } = true;
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
