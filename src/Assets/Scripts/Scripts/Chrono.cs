@@ -43,6 +43,7 @@ public class Chrono : MonoBehaviour
         controller = gameObject.GetComponent<GameController>();
         ChronoPlayerText = GameObject.Find("ChronoPlayer").GetComponent<Text>();
         ChronoTimeText = GameObject.Find("ChronoTime").GetComponent<Text>();
+        StopAllCoroutines();
 
         StartCoroutine(Chronometre());
     }
