@@ -24,9 +24,9 @@ public class Score : MonoBehaviour {
 			PosLigne = 0;
 			PosLigne = GetScorePos(controller.Players[i]);
 			Other = " ";
-			if(GetChronoPos(controller.Players[i]) == 0) {
+			if(GetChronoPos(controller.Players[i]) == controller.Players.Length -1) {
 				Other = "The fastest";
-			}else if(GetChronoPos(controller.Players[i]) == controller.Players.Length -1) {
+			}else if(GetChronoPos(controller.Players[i]) == 0) {
 				Other = "The slowest";
 			}
 			if(PlayerPrefs.HasKey("RecordScore")) {
