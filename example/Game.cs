@@ -94,8 +94,8 @@ public class Game
         return "";
     }
 
-    static string Show() => "scene: " + Scenes.Current + "\n" + string.Join("\n", Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g =>
+    static string Show() => string.Join("\n", Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g =>
         g.GetComponent<Text>() is Text t ? new[] { g.name + ": " + t.text.Replace("\r\n", " ") }
         : g.tag == "Player" || g.tag == "Enemy" ? new[] { g.name + " at " + (Vector2)g.transform.position }
-        : new string[0]));
+        : new string[0]).Prepend("scene: " + Scenes.Current));
 }

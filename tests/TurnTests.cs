@@ -38,8 +38,7 @@ public class TurnTests : GameTest
         game.Wait(0.1f);
         Assert.Equal(("Interlude", "Level 1", 1), (Scenes.Current, Text("LevelTitle"), Controller.PlayerActif));
         Assert.Equal((3, 0), (Controller.Lives, Controller.score));
-        // The chrono keeps the second under way: 4 after 3 whole seconds.
-        Assert.Equal((50, 4), (Controller.Players[0].Score, Controller.Players[0].PChronoSec));
+        Assert.Equal((50, 3), (Controller.Players[0].Score, Controller.Players[0].PChronoSec));
         Do("click Continue");
         game.Wait(2);
         Assert.Equal(("Bob", "0:2"), (Text("ChronoPlayer"), Text("ChronoTime")));
@@ -68,9 +67,8 @@ public class TurnTests : GameTest
         Assert.Equal(Controller.GetComponent<Chrono>().secondes, paused);
         game.Wait(2);
         Assert.Equal(paused, Controller.GetComponent<Chrono>().secondes);
-        Do("press Escape", "release Escape", "wait 1");
-        start = Seconds(Text("ChronoTime"));
+        Do("press Escape", "release Escape");
         game.Wait(3);
-        Assert.Equal(start + 3, Seconds(Text("ChronoTime")));
+        Assert.Equal(paused + 3, Seconds(Text("ChronoTime")));
     }
 }

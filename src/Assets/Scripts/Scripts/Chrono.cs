@@ -51,6 +51,7 @@ public class Chrono : MonoBehaviour
     IEnumerator Chronometre()
     {
         Started = true;
+        yield return new WaitForSeconds(1);
 
         secondes += 1;
         if (secondes == 60)
@@ -58,7 +59,6 @@ public class Chrono : MonoBehaviour
             min += 1;
             secondes = 0;
         }
-        yield return new WaitForSeconds(1);
         UpdateText(min,secondes);
         StartCoroutine(Chronometre());
     }
