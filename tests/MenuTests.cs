@@ -47,7 +47,6 @@ public class MenuTests : GameTest
     [Fact]
     public void InterludeTellsEachLevelAndLoadsIt()
     {
-        Do("click Settings", "click Menu");
         Setup("Lives 3", "Alice");
         Assert.Equal("Level 1", Text("LevelTitle"));
         Assert.Equal("Difficulty: Easy", Text("Difficulty"));

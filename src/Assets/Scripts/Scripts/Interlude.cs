@@ -18,8 +18,6 @@ public class Interlude : MonoBehaviour
     void Start()
     {
         controller = GameObject.Find("GameController").GetComponent<GameController>();
-        LevelTitleText.text = "Level " + controller.nbLevel;
-        setInterlude(controller.nbLevel);
         if(PlayerPrefs.HasKey("Action"))
         {
             key = (KeyCode)System.Enum.Parse(typeof(KeyCode), PlayerPrefs.GetString("Action"));
@@ -27,6 +25,8 @@ public class Interlude : MonoBehaviour
         {
             key = KeyCode.Space;
         }
+        LevelTitleText.text = "Level " + controller.nbLevel;
+        setInterlude(controller.nbLevel);
     }
 
     public void setInterlude(int id)
@@ -38,7 +38,7 @@ public class Interlude : MonoBehaviour
             HintText.text = "Glasses allow you to eat scientifics and gain more points.";
             HintText.text += "\r\n";
             HintText.text += "To teleport stand up on a teleporter and press '";
-            HintText.text += PlayerPrefs.GetString("Action");
+            HintText.text += key;
             HintText.text += "' key ";
             HintText.color = new Color32(153, 235, 251, 255);
             HintImage.sprite = Illustration[0];
