@@ -48,11 +48,12 @@ public class Game
             case "show":
                 return Show();
             case "wait":
-                Wait(float.Parse(name, CultureInfo.InvariantCulture));
+                if (!float.TryParse(name, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "no seconds " + name;
+                Wait(seconds);
                 return "";
             case "press":
             case "release":
-                KeyCode key = Enum.Parse<KeyCode>(name, true);
+                if (!Enum.TryParse(name, true, out KeyCode key)) return "no key " + name;
                 if (words[0] == "press") Host.Press(key);
                 else Host.Release(key);
                 break;
