@@ -100,11 +100,11 @@ namespace UnityEngine
     // Kept in PlayerPrefs.txt in the working directory, one "key=value" a line: read on first use, written at each change.
     public static class PlayerPrefs
     {
-        const string File = "PlayerPrefs.txt";
+        const string FileName = "PlayerPrefs.txt";
         internal static Dictionary<string, string> prefs;
 
-        static Dictionary<string, string> All => prefs ??= System.IO.File.Exists(File)
-            ? System.IO.File.ReadAllLines(File).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1])
+        static Dictionary<string, string> All => prefs ??= File.Exists(FileName)
+            ? File.ReadAllLines(FileName).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1])
             : new Dictionary<string, string>();
 
         public static bool HasKey(string key) => All.ContainsKey(key);
@@ -124,6 +124,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save() => System.IO.File.WriteAllLines(File, All.Select(p => p.Key + "=" + p.Value));
+        public static void Save() => File.WriteAllLines(FileName, All.Select(p => p.Key + "=" + p.Value));
     }
 }

@@ -97,7 +97,7 @@ namespace UnityEngine
             try
             {
                 r.frame = frame;
-                if (r.done || !r.it.MoveNext()) r.done = true;
+                if (!r.it.MoveNext()) r.done = true;
                 else r.until = time + ((r.it.Current as WaitForSeconds)?.seconds ?? 0);
             }
             catch (Exception e)
