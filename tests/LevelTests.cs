@@ -158,7 +158,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void WalkingOntoADoorHoldingActionTeleportsToTheOtherDoor()
+    public void WalkingOntoADoorHoldingActionOrPressingItThereTeleportsToTheOtherDoor()
     {
         StartLevel(1);
         Do("press Space", "press Z");
@@ -167,6 +167,10 @@ public class LevelTests : GameTest
         Until(() => Pos("Player").x == 4, 1);
         game.Wait(1);
         Assert.Equal(new Vector2(4, 4), Pos("Player"));
+        Do("press Space", "release Space");
+        Until(() => Pos("Player").x == 0, 1);
+        game.Wait(2);
+        Assert.Equal(new Vector2(0, 4), Pos("Player"));
     }
 
     [Fact]

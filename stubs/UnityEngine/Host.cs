@@ -150,15 +150,20 @@ namespace UnityEngine
             contacts = now;
             foreach ((Collider2D a, Collider2D b) in entered)
             {
-                Trigger(a, b);
-                Trigger(b, a);
+                Trigger(a, b, "OnTriggerEnter2D");
+                Trigger(b, a, "OnTriggerEnter2D");
+            }
+            foreach ((Collider2D a, Collider2D b) in now)
+            {
+                Trigger(a, b, "OnTriggerStay2D");
+                Trigger(b, a, "OnTriggerStay2D");
             }
         }
 
-        static void Trigger(Collider2D self, Collider2D other)
+        static void Trigger(Collider2D self, Collider2D other, string message)
         {
             if (!self.enabled || !other.enabled || !self.gameObject.activeInHierarchy || !other.gameObject.activeInHierarchy) return;
-            foreach (MonoBehaviour m in self.GetComponents<MonoBehaviour>().Where(m => m.enabled)) Message(m, "OnTriggerEnter2D", other);
+            foreach (MonoBehaviour m in self.GetComponents<MonoBehaviour>().Where(m => m.enabled)) Message(m, message, other);
         }
 
         internal static Collider2D Linecast(Vector2 start, Vector2 end, int layerMask)

@@ -8,6 +8,7 @@ public class Porte : MonoBehaviour {
     public GameObject otherIntersection;
     public Animator anim;
     KeyCode key;
+    bool teleporting;
     // Use this for initialization
     void Start () {
         anim = GetComponent<Animator>();
@@ -22,10 +23,11 @@ public class Porte : MonoBehaviour {
         }
     }
 	
-	void OnTriggerEnter2D(Collider2D other)
+	void OnTriggerStay2D(Collider2D other)
     {
-        if (other.tag == "Player" && Input.GetKey(key))
+        if (other.tag == "Player" && Input.GetKey(key) && !teleporting)
         {
+            teleporting = true;
             StartCoroutine(teleport(other.transform));
         }
     }
@@ -70,6 +72,6 @@ public class Porte : MonoBehaviour {
                 controller.StartCoroutine(controller.updateText(controller.remainText, controller.SaveText, controller.SaveValue, controller.SaveColor));
             }
         }
-        
+        teleporting = false;
     }
 }
