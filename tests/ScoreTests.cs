@@ -32,8 +32,8 @@ public class ScoreTests : GameTest
     public void TiesAreSplitAndTheFastestAndSlowestAreNamed()
     {
         PlayerPrefs.SetInt("RecordScore", 1000);
-        EndGame(("Alice", 100, 1, 10), ("Bob", 300, 0, 50), ("Carol", 100, 2, 0));
-        Assert.Equal(new[] { "1. Bob: 300 points 0min50 The fastest", "2. Carol: 101 points 2min0 The slowest", "3. Alice: 100 points 1min10  " }, Lines());
+        EndGame(("Alice", 100, 1, 10), ("Bob", 300, 0, 50), ("Carol", 100, 1, 10));
+        Assert.Equal(new[] { "1. Bob: 300 points 0min50 The fastest", "2. Carol: 100 points 1min10 The slowest", "3. Alice: 100 points 1min10  " }, Lines());
         Assert.Null(GameObject.Find("HighScore"));
     }
 

@@ -62,8 +62,7 @@ public class Score : MonoBehaviour {
 			if(controller.Players[i] != player) {
 				if(player.Score < controller.Players[i].Score) {
 					playerPos++;
-				}else if(player.Score == controller.Players[i].Score) {
-					controller.Players[i].Score = controller.Players[i].Score+1;
+				}else if(player.Score == controller.Players[i].Score && i > System.Array.IndexOf(controller.Players, player)) {
 					playerPos++;
 				}
 			}
@@ -80,8 +79,7 @@ public class Score : MonoBehaviour {
 				}else if(player.PChronoMin == controller.Players[i].PChronoMin) {
 					if(player.PChronoSec < controller.Players[i].PChronoSec) {
 						playerPos++;
-					}else if(player.PChronoSec == controller.Players[i].PChronoSec) {
-						controller.Players[i].PChronoSec = controller.Players[i].PChronoSec+1;
+					}else if(player.PChronoSec == controller.Players[i].PChronoSec && i > System.Array.IndexOf(controller.Players, player)) {
 						playerPos++;
 					}
 				}
