@@ -357,7 +357,7 @@ public class Player : MonoBehaviour {
 
             float sqrRemainingDist = (new Vector2(transform.position.x, transform.position.y) - end).sqrMagnitude;
 
-            hit = Physics2D.Linecast(new Vector2(transform.position.x + 0.24f, transform.position.y), new Vector2(transform.position.x + x * 1.2f, transform.position.y + y * 1.2f), blockingLayer);
+            hit = Physics2D.Linecast(new Vector2(transform.position.x + x * 0.96f, transform.position.y + y * 0.96f), new Vector2(transform.position.x + x * 1.2f, transform.position.y + y * 1.2f), blockingLayer);
 
             while (sqrRemainingDist > float.Epsilon && hit.transform == null && canMove)
             {
