@@ -30,7 +30,7 @@ public class Multiplayer : MonoBehaviour {
 
 		Dropdown select = GameObject.Find ("NbPlayers").GetComponent<Dropdown> ();
 
-		List<Dropdown.OptionData> selectme = select.options;
+		List<Dropdown.OptionData> menuOptions = select.options;
 
 		PlayersReady = GameObject.Find ("PlayersReady").GetComponent<Text>();
 
@@ -40,7 +40,7 @@ public class Multiplayer : MonoBehaviour {
 
 		Multi = new GameObject[5];
 
-		string text = selectme[select.value].text;
+		string text = menuOptions[select.value].text;
 
 		string pattern = " ";
 		char[] toSplitOn = pattern.ToCharArray();
@@ -50,15 +50,15 @@ public class Multiplayer : MonoBehaviour {
 
 		for(int i = 0; i!=this.Multiplayers.Length; i++)
 		{
-			string patern = ((string)Multiplayers [i].name).ToString();
-			string pater = @"(";
-			string pat = @")";
-			char[] toSplit = pater.ToCharArray();
-			char[] toSplit1 = pat.ToCharArray();
-			string[] letKens = patern.Split(toSplit);
-			string[] jetKens = letKens[1].Split (toSplit1);
+			string objectName = Multiplayers [i].name;
+			string openPattern = @"(";
+			string closePattern = @")";
+			char[] toSplitOpen = openPattern.ToCharArray();
+			char[] toSplitClose = closePattern.ToCharArray();
+			string[] openTokens = objectName.Split(toSplitOpen);
+			string[] closeTokens = openTokens[1].Split (toSplitClose);
 
-			int nb = int.Parse (jetKens [0]);
+			int nb = int.Parse (closeTokens [0]);
 
 			InputMulti.Add (nb);
 
@@ -90,9 +90,9 @@ public class Multiplayer : MonoBehaviour {
 	{
 		Dropdown select = GameObject.Find ("Lifes").GetComponent<Dropdown> ();
 
-		List<Dropdown.OptionData> selectme = select.options;
+		List<Dropdown.OptionData> menuOptions = select.options;
 
-		string text = selectme[select.value].text;
+		string text = menuOptions[select.value].text;
 
 		string pattern = " ";
 		char[] toSplitOn = pattern.ToCharArray();
@@ -105,11 +105,11 @@ public class Multiplayer : MonoBehaviour {
 
 	public void AddPlayers()
 	{
-		Dropdown nb = GameObject.Find ("NbPlayers").GetComponent<Dropdown> ();
+		Dropdown select = GameObject.Find ("NbPlayers").GetComponent<Dropdown> ();
 
-		List<Dropdown.OptionData> nbme = nb.options;
+		List<Dropdown.OptionData> menuOptions = select.options;
 
-		string text = nbme [nb.value].text;
+		string text = menuOptions [select.value].text;
 
 		string pattern = " ";
 		char[] toSplitOn = pattern.ToCharArray();
@@ -142,15 +142,14 @@ public class Multiplayer : MonoBehaviour {
 		InputField nameplayerfield = go.transform.FindChild("InputField").gameObject.GetComponent<InputField>();
 
 
-		string patern = parentName;
-		string pater = @"(";
-		string pat = @")";
-		char[] toSplit = pater.ToCharArray();
-		char[] toSplit1 = pat.ToCharArray();
-		string[] letKens = patern.Split(toSplit);
-		string[] jetKens = letKens[1].Split (toSplit1);
+		string openPattern = @"(";
+		string closePattern = @")";
+		char[] toSplitOpen = openPattern.ToCharArray();
+		char[] toSplitClose = closePattern.ToCharArray();
+		string[] openTokens = parentName.Split(toSplitOpen);
+		string[] closeTokens = openTokens[1].Split (toSplitClose);
 
-		int nb = int.Parse (jetKens [0]);
+		int nb = int.Parse (closeTokens [0]);
 
 		controller.Players = new RealPlayer[NbPlayers];
 
