@@ -22,10 +22,10 @@ public class LevelController : MonoBehaviour
     {
         controller = GameObject.Find("GameController").GetComponent<GameController>();
         controller.Hook(this);
-        Iniatlize();
+        Initialize();
     }
 
-    public void Iniatlize()
+    public void Initialize()
     {
         MainCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
         MainCamera.gameObject.transform.position = new Vector3((nbCol / 2) - 0.5f, (nbCol / 2) - 0.5f, -0.2f);
