@@ -175,7 +175,7 @@ public class Player : MonoBehaviour {
         {
             if (ball == null)
             {
-                ball = Instantiate(ballPrefab, transform.position, Quaternion.identity) as GameObject;
+                ball = Instantiate(ballPrefab, transform.position, Quaternion.identity);
             }
             if (PlayerPrefs.HasKey("Up"))
             {

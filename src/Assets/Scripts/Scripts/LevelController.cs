@@ -40,7 +40,7 @@ public class LevelController : MonoBehaviour
         {
             for (int j = 0; j < nbCol; j += 1)
             {
-                GameObject floor = Instantiate(Floor, new Vector3(i, j, 0.01f), new Quaternion(0, 0, 0, 0)) as GameObject;
+                GameObject floor = Instantiate(Floor, new Vector3(i, j, 0.01f), new Quaternion(0, 0, 0, 0));
                 floor.name = i.ToString() + j.ToString();
                 floor.transform.SetParent(Floors.transform);
             }
@@ -50,19 +50,19 @@ public class LevelController : MonoBehaviour
 
         for (float i = -0.25f; i < nbCol - 0.25f; i += 0.5f)
         {
-            GameObject BottomWall = Instantiate(Wall, new Vector3(i, -0.57f, 0f), Quaternion.identity) as GameObject;
+            GameObject BottomWall = Instantiate(Wall, new Vector3(i, -0.57f, 0f), Quaternion.identity);
             BottomWall.name = "Bottom " + i;
             BottomWall.transform.SetParent(Borders.transform);
 
-            GameObject TopWall = Instantiate(Wall, new Vector3(i, nbCol - 1f + 0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, -180))) as GameObject;
+            GameObject TopWall = Instantiate(Wall, new Vector3(i, nbCol - 1f + 0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, -180)));
             TopWall.name = "Top " + i;
             TopWall.transform.SetParent(Borders.transform);
 
-            GameObject LeftWall = Instantiate(Wall, new Vector3(-0.57f, i, 0f), Quaternion.Euler(new Vector3(0, 0, -90))) as GameObject;
+            GameObject LeftWall = Instantiate(Wall, new Vector3(-0.57f, i, 0f), Quaternion.Euler(new Vector3(0, 0, -90)));
             LeftWall.name = "Left " + i;
             LeftWall.transform.SetParent(Borders.transform);
 
-            GameObject RightWall = Instantiate(Wall, new Vector3(nbCol - 1f + 0.57f, i, 0f), Quaternion.Euler(new Vector3(0, 0, 90))) as GameObject;
+            GameObject RightWall = Instantiate(Wall, new Vector3(nbCol - 1f + 0.57f, i, 0f), Quaternion.Euler(new Vector3(0, 0, 90)));
             RightWall.name = "Right " + i;
             RightWall.transform.SetParent(Borders.transform);
 
@@ -71,19 +71,19 @@ public class LevelController : MonoBehaviour
 
         //Generation des Coins
 
-        GameObject BottomLeftCorner = Instantiate(WallCorner, new Vector3(-0.57f, -0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, 270))) as GameObject;
+        GameObject BottomLeftCorner = Instantiate(WallCorner, new Vector3(-0.57f, -0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, 270)));
         BottomLeftCorner.name = "BottomLeftCorner";
         BottomLeftCorner.transform.SetParent(Borders.transform);
 
-        GameObject BottomRightCorner = Instantiate(WallCorner, new Vector3(nbCol - 0.43f, -0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, 0))) as GameObject;
+        GameObject BottomRightCorner = Instantiate(WallCorner, new Vector3(nbCol - 0.43f, -0.57f, 0f), Quaternion.Euler(new Vector3(0, 0, 0)));
         BottomRightCorner.name = "BottomRightCorner";
         BottomRightCorner.transform.SetParent(Borders.transform);
 
-        GameObject TopLeftCorner = Instantiate(WallCorner, new Vector3(-0.57f, nbCol - 0.43f, 0f), Quaternion.Euler(new Vector3(0, 0, 180))) as GameObject;
+        GameObject TopLeftCorner = Instantiate(WallCorner, new Vector3(-0.57f, nbCol - 0.43f, 0f), Quaternion.Euler(new Vector3(0, 0, 180)));
         TopLeftCorner.name = "TopLeftCorner";
         TopLeftCorner.transform.SetParent(Borders.transform);
 
-        GameObject TopRightCorner = Instantiate(WallCorner, new Vector3(nbCol - 0.43f, nbCol - 0.43f, 0f), Quaternion.Euler(new Vector3(0, 0, 90))) as GameObject;
+        GameObject TopRightCorner = Instantiate(WallCorner, new Vector3(nbCol - 0.43f, nbCol - 0.43f, 0f), Quaternion.Euler(new Vector3(0, 0, 90)));
         TopRightCorner.name = "TopRightCorner";
         TopRightCorner.transform.SetParent(Borders.transform);
 
