@@ -112,19 +112,19 @@ public class UIController : MonoBehaviour {
 		PlayerPrefs.SetString (dropName, menuOptions [drop.value].text);
 
 		if (dropName == "Resolution") {
-			string space = " * ";
-			char[] spcl = space.ToCharArray();
+			string separatorString = " * ";
+			char[] separator = separatorString.ToCharArray();
 			bool fullscreen;
 			if(PlayerPrefs.GetString("Fullscreen") == "Yes")
 				fullscreen = true;
 			else 
 				fullscreen = false;
 			string dropText = menuOptions[drop.value].text;
-			string[] whatsHere;
-			whatsHere = dropText.Split(spcl);
-			int res1 = int.Parse (whatsHere[0]);
-			int res2 = int.Parse(whatsHere[3]);
-			Screen.SetResolution(res1, res2, fullscreen);
+			string[] splitRes;
+			splitRes = dropText.Split(separator);
+			int width = int.Parse (splitRes[0]);
+			int height = int.Parse(splitRes[3]);
+			Screen.SetResolution(width, height, fullscreen);
 		}
 	}
 
